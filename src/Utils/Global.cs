@@ -1,0 +1,14 @@
+using System.Text;
+
+namespace EvidenciaUctov.Utils
+{
+    public static class Global
+    {
+        /// <summary>
+        /// Slovak culture, used as the shared default for formatting.
+        /// </summary>
+        public static System.Globalization.CultureInfo DefaultCulture = new System.Globalization.CultureInfo("sk-SK");
+
+        public static Encoding DefaultEncoding = Encoding.Default;
+    }
+}
