@@ -69,7 +69,7 @@ namespace EvidenciaUctov
         protected override void OnExit(ExitEventArgs e)
         {
             // Persists settings such as the last opened database path chosen at sign-in.
-            Properties.Settings.Default.Save();
+            EvidenciaUctov.Properties.Settings.Default.Save();
         }
 
         public static void Chyba(Exception e)

@@ -341,7 +341,7 @@ namespace EvidenciaUctov
 			
 			if(dialog.ShowDialog() == true)
 			{
-				Filter pridanyFilter = dialog.Filter;
+				PolozkaFiltra pridanyFilter = dialog.Filter;
 				
 				if(this.filter == null)
 				{

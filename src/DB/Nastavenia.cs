@@ -1,6 +1,6 @@
 namespace EvidenciaUctov.DB
 {
-    using Utils;
+    using EvidenciaUctov.Utils;
 
     public static class Nastavenia
     {

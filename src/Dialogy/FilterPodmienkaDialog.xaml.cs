@@ -17,7 +17,7 @@ namespace EvidenciaUctov.Dialogy
         public FilterPodmienkaDialog(int? filterPodmienkaID, int filterID)
         {
             InitializeComponent();
-            Submoduly.Utils.Inicializovat(this, TextBoxFormat);
+            Utils.Inicializovat(this, TextBoxFormat);
             this.filterID = filterID;
             this.filterPodmienkaID = filterPodmienkaID;
 

@@ -1,5 +1,4 @@
 using EvidenciaUctov.DB;
-using EvidenciaUctov.Statistiky;
 using EvidenciaUctov.Submoduly;
 using EvidenciaUctov.Utils;
 using System.Collections.Generic;

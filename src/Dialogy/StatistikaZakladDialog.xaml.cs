@@ -1,5 +1,4 @@
 using EvidenciaUctov.Banky;
-using EvidenciaUctov.Statistiky;
 using EvidenciaUctov.Utils;
 using System;
 using System.Collections.Generic;
