@@ -376,7 +376,7 @@ namespace EvidenciaUctov.DB {
     public static List<double> MesacnaStatistikaUzivatelska(int ucetID, int? rok, List<MesacnaStatistikaFilterPodmienka> podmienky) {
       if (podmienky == null || podmienky.Count == 0)
         return new List<double>();
-      var podmienkySql = podmienky.ToSql("Poznamka", "JeVydaj", "DruhObratuID");
+      var podmienkySql = podmienky.ToSql("Poznamka", "JeVydaj", "DruhID");
       return MesacnaStatistika(podmienkySql, ucetID, rok, false);
     }
 

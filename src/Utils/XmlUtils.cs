@@ -22,8 +22,9 @@ namespace EvidenciaUctov.Utils
 
         public static T Load<T>(string xml)
         {
-            // DTDs are refused and no external resolver is used while parsing the stored XML.
-            var settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null };
+            // DTDs are refused and no external resolver is used while parsing the stored XML; the
+            // indentation that XDocument.ToString() writes is skipped.
+            var settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null, IgnoreWhitespace = true };
             using (var xmlReader = XmlReader.Create(new StringReader(xml), settings))
             {
                 return Load<T>(XDocument.Load(xmlReader));
