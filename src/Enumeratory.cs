@@ -77,12 +77,12 @@ namespace EvidenciaUctov
         /// <summary>
         /// Operátor "Väčší alebo rovný".
         /// </summary>
-        [Description(">")] VacsiAleboRobny = 4,
+        [Description(">=")] VacsiAleboRobny = 4,
 
         /// <summary>
         /// Operátor "Väčší".
         /// </summary>
-        [Description(">=")] Vacsi = 5,
+        [Description(">")] Vacsi = 5,
         /// <summary>
         /// Unlike the other operators, this is labelled with a word instead of a symbol.
         /// </summary>

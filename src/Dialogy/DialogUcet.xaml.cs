@@ -12,7 +12,7 @@ namespace EvidenciaUctov.Dialogy
             InitializeComponent();
 
             Utils.Inicializovat(this, TextBoxNazov);
-            ComboBoxBanka.ItemsSource = EvidenciaUctov.Utils.EnumUtils.GetEnumList<Banka>(new Banka[] { Banka.Slsp });
+            ComboBoxBanka.ItemsSource = EvidenciaUctov.Utils.EnumUtils.GetEnumList<Banka>(new Banka[] { Banka.Neznama });
         }
 
         /// <summary>

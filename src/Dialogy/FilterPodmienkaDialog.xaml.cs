@@ -94,8 +94,8 @@ namespace EvidenciaUctov.Dialogy
                     if (string.IsNullOrEmpty(data.Format) == false)
                     {
                         Layer.FilterPodmienkaUlozit(data);
-                        // The returned value is the owning filter's ID, not the condition's ID.
-                        return data.FilterID;
+                        // The returned value is the saved condition's ID.
+                        return data.FilterPodmienkaID;
                     }
                 }
                 finally

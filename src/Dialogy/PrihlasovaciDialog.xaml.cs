@@ -45,9 +45,8 @@ namespace EvidenciaUctov.Dialogy
                 if (saveFileDialog.ShowDialog() == true)
                 {
                     Layer.VytvoritDatabazu(saveFileDialog.FileName, vytvoritDbDialog.PasswordBoxHeslo.Password);
-                    // Signs in to the new file with the password typed in this window, not the one
-                    // entered in the create dialog.
-                    Prihlasit(saveFileDialog.FileName, PasswordBox.Password);
+                    // Signs in to the new file with the password it was created with.
+                    Prihlasit(saveFileDialog.FileName, vytvoritDbDialog.PasswordBoxHeslo.Password);
                 }
             }
         }

@@ -50,12 +50,13 @@ namespace EvidenciaUctov.Dialogy
 
             if (dialog.ShowDialog() == true)
             {
-                // Zapisat builds a fresh object from the name alone, so editing an existing group
-                // does not carry its ID over.
+                var skupinaFiltrovID = data?.SkupinaFiltrovID;
                 App.Uzamknut();
                 try
                 {
                     data = dialog.Zapisat();
+                    // The edited group's ID is carried over, so saving updates it in place.
+                    data.SkupinaFiltrovID = skupinaFiltrovID;
                     if (!string.IsNullOrEmpty(data.Popis))
                     {
                         Layer.SkupinyFiltrovUlozit(data);
