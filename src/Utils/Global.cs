@@ -9,6 +9,6 @@ namespace EvidenciaUctov.Utils
         /// </summary>
         public static System.Globalization.CultureInfo DefaultCulture = new System.Globalization.CultureInfo("sk-SK");
 
-        public static Encoding DefaultEncoding = Encoding.Default;
+        public static Encoding DefaultEncoding = CodePagesEncodingProvider.Instance.GetEncoding(0) ?? Encoding.Default;
     }
 }
