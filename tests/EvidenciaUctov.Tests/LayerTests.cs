@@ -79,6 +79,22 @@ namespace EvidenciaUctov.Tests
         }
 
         [Fact]
+        public void DatabazaSHeslom_BezHeslaAjSoZlymHeslomOdmietnuta()
+        {
+            Layer.VytvoritDatabazu(databaza, "tajné");
+
+            Assert.Equal(1, Nastavenia.DBVerzia);
+            foreach (var heslo in new[] { "", "zlé" })
+            {
+                using (var context = ContextFactory.Create(databaza, heslo))
+                {
+                    context.Command.CommandText = "SELECT COUNT(*) FROM Nastavenia";
+                    Assert.ThrowsAny<System.Data.SQLite.SQLiteException>(() => context.Command.ExecuteScalar());
+                }
+            }
+        }
+
+        [Fact]
         public void Ucet_VlozenyPotomUpraveny()
         {
             var ucet = new Ucet("Sporiaci", Banka.Slsp, "SK11");
