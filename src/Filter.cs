@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Serialization;
 using EvidenciaUctov.Utils;
@@ -108,6 +109,13 @@ namespace EvidenciaUctov
             double tmp;
             // The value must also parse as a double, so text like "abc" is rejected.
             return base.JeValidny() && double.TryParse(this.Hodnota.ToString(), out tmp);
+        }
+
+        public override string DajSqlHodnotu()
+        {
+            // The value is read in the user's culture, as JeValidny reads it, and written with the
+            // decimal point SQL needs, so "12,5" becomes 12.5.
+            return double.Parse(this.Hodnota.ToString()).ToString(CultureInfo.InvariantCulture);
         }
     }
 

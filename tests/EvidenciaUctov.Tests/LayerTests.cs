@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using EvidenciaUctov.DB;
@@ -138,6 +139,18 @@ namespace EvidenciaUctov.Tests
             Assert.Equal(3, Poznamky(new FilterObdobie { Rok = 2026, Mesiace = Enumerable.Range(1, 12).ToArray() }).Count);
             Assert.Equal(new[] { "Platba kartou v lekárni", "Platba kartou" }, Poznamky(filter: DvePolozky(10, LogickyOperator.And)));
             Assert.Equal(new[] { "Platba kartou v lekárni", "Platba kartou", "Vklad hotovosti" }, Poznamky(filter: DvePolozky(100, LogickyOperator.Or)));
+
+            // Čiastka s desatinnou čiarkou, ako ju zapíše slovenské prostredie.
+            var kultura = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("sk-SK");
+            try
+            {
+                Assert.Equal(new[] { "Platba kartou v lekárni" }, Poznamky(filter: DvePolozky(12.5, LogickyOperator.And)));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = kultura;
+            }
         }
 
         [Fact]
