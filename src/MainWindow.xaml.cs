@@ -20,11 +20,17 @@ namespace EvidenciaUctov
 		/// </summary>
 		private Filter filter;
 		
+		/// <summary>
+		/// The window's title with the version, before the database name is added.
+		/// </summary>
+		private readonly string titulok;
+		
 		public MainWindow()
 		{
 			InitializeComponent();
 			
 			this.Title += " 1.3";
+			this.titulok = this.Title;
 		}
 		
 		public Ucet VybranyUcet
@@ -495,8 +501,8 @@ namespace EvidenciaUctov
 		
 		private void InicializovatObraty()
 		{
-			// Caller must ensure VybranyUcet is not null; it is dereferenced here.
-			this.InicializovatObraty(this.VybranyUcet.UcetID, this.FilterControlMain.DajFilter(), this.filter);
+			// With no account selected nothing is loaded.
+			this.InicializovatObraty(this.VybranyUcet?.UcetID, this.FilterControlMain.DajFilter(), this.filter);
 		}
 		
 		private void InicializovatObraty(int? ucetID, FilterObdobie filterObdobie, Filter filter)
@@ -542,9 +548,8 @@ namespace EvidenciaUctov
 			
 			if(dialog.ShowDialog() == true)
 			{
-				// The database name is appended on each successful login, so logging in again
-				// repeats it in the title.
-				this.Title += " " + Layer.Databaza;
+				// Each successful login shows only the current database name in the title.
+				this.Title = this.titulok + " " + Layer.Databaza;
 				
 				this.Inicializovat();
 				

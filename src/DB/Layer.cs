@@ -532,7 +532,7 @@ namespace EvidenciaUctov.DB {
         context.Command.Parameters.AddWithValue("@DruhObratuID", (int) data.DruhObratu);
         context.Command.ExecuteNonQuery();
         if (insert)
-          data.FilterPodmienkaID = Utils.GetLastInsertID("Filter", context);
+          data.FilterPodmienkaID = Utils.GetLastInsertID("FilterPodmienka", context);
       }
     }
 

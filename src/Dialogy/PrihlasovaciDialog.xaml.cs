@@ -22,8 +22,8 @@ namespace EvidenciaUctov.Dialogy
             var openFileDialog = new OpenFileDialog {Filter = "DB|*.db3", DefaultExt = "db3"};
             if (string.IsNullOrEmpty(TextBoxDatabaza.Text) == false)
             {
-                // Starts the file dialog from the remembered database location.
-                openFileDialog.InitialDirectory = Path.GetFullPath(TextBoxDatabaza.Text);
+                // Starts the file dialog in the remembered database's folder.
+                openFileDialog.InitialDirectory = Path.GetDirectoryName(Path.GetFullPath(TextBoxDatabaza.Text));
             }
 
             if (openFileDialog.ShowDialog() == true)
@@ -40,7 +40,7 @@ namespace EvidenciaUctov.Dialogy
                 var saveFileDialog = new SaveFileDialog {Filter = "DB|*.db3", DefaultExt = "db3"};
                 if (string.IsNullOrEmpty(TextBoxDatabaza.Text) == false)
                 {
-                    saveFileDialog.InitialDirectory = Path.GetFullPath(TextBoxDatabaza.Text);
+                    saveFileDialog.InitialDirectory = Path.GetDirectoryName(Path.GetFullPath(TextBoxDatabaza.Text));
                 }
                 if (saveFileDialog.ShowDialog() == true)
                 {

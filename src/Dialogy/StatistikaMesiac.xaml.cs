@@ -188,7 +188,8 @@ namespace EvidenciaUctov.Dialogy
 
         /// <summary>
         /// Maps each non-ignored filter's description to its conditions, skipping filters with no
-        /// conditions. Two filters with the same description make Add throw.
+        /// conditions. Two filters with the same description share one entry with both their
+        /// conditions.
         /// </summary>
         private Dictionary<string, List<MesacnaStatistikaFilterPodmienka>> DajPodmienkyFiltra(IEnumerable<MesacnaStatistikaFilter> filtre)
         {
@@ -199,7 +200,14 @@ namespace EvidenciaUctov.Dialogy
                     Layer.NacitatPodmienkyFiltra(filter.FilterID.Value);
                 if (podmienkyFiltra != null && podmienkyFiltra.Count > 0)
                 {
-                    detaily.Add(filter.Popis, podmienkyFiltra);
+                    if (detaily.ContainsKey(filter.Popis))
+                    {
+                        detaily[filter.Popis].AddRange(podmienkyFiltra);
+                    }
+                    else
+                    {
+                        detaily.Add(filter.Popis, podmienkyFiltra);
+                    }
                 }
             }
 

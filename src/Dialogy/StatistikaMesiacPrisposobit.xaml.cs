@@ -237,10 +237,16 @@ namespace EvidenciaUctov.Dialogy
         /// <summary>
         /// ItemsSource is cleared before the selection check, so with no filter selected the
         /// conditions list stays empty. Clearing it also drops the condition selection, so the
-        /// previous condition ID read below is always null here.
+        /// previous condition ID is read before it.
         /// </summary>
         private void InicializovatPodmienkyFiltra(int? vynutitFilterPodmienkaID = null)
         {
+            int? povodnyFilterPodmienkaID = null;
+            if (ListBoxFilterPodmienka.SelectedValue != null)
+            {
+                povodnyFilterPodmienkaID = (ListBoxFilterPodmienka.SelectedValue as MesacnaStatistikaFilterPodmienka).FilterPodmienkaID;
+            }
+
             ListBoxFilterPodmienka.ItemsSource = null;
             if (ListBoxFilter.SelectedValue == null)
             {
@@ -250,12 +256,6 @@ namespace EvidenciaUctov.Dialogy
             App.Uzamknut();
             try
             {
-                int? povodnyFilterPodmienkaID = null;
-                if (ListBoxFilterPodmienka.SelectedValue != null)
-                {
-                    povodnyFilterPodmienkaID = (ListBoxFilterPodmienka.SelectedValue as MesacnaStatistikaFilterPodmienka).FilterPodmienkaID;
-                }
-
                 List<MesacnaStatistikaFilterPodmienka> filterPodmienky = Layer.NacitatPodmienkyFiltra((ListBoxFilter.SelectedValue as MesacnaStatistikaFilter).FilterID.Value);
                 ListBoxFilterPodmienka.ItemsSource = filterPodmienky.OrderBy(item => item.Format);
 
@@ -307,9 +307,9 @@ namespace EvidenciaUctov.Dialogy
                 FilterPodmienkaDialog.EditovatZaznam(
                     ListBoxFilterPodmienka.SelectedValue as MesacnaStatistikaFilterPodmienka,
                     (ListBoxFilter.SelectedValue as MesacnaStatistikaFilter).FilterID.Value);
-                // The whole filter list is reloaded, which also reloads the conditions, so the
-                // edited condition stays on screen.
-                InicializovatFiltre();
+                // The conditions are reloaded, so the edited condition stays on screen and
+                // selected.
+                InicializovatPodmienkyFiltra();
             }
             finally
             {

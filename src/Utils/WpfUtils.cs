@@ -25,9 +25,9 @@ namespace EvidenciaUctov.Utils
         {
             var item = control.ItemsSource.OfType<T>().FirstOrDefault(predicate);
             var listBox = control as ListBox;
+            EventHandler smernikNaEvent = null;
             if (item != null && listBox != null)
             {
-                EventHandler smernikNaEvent = null;
                 // The handler unsubscribes itself, so it needs its own reference before it is
                 // assigned.
                 smernikNaEvent = (sender, e) =>
@@ -64,6 +64,10 @@ namespace EvidenciaUctov.Utils
             {
                 listBox.ScrollIntoView(listBox.SelectedItem);
             }
+
+            // With the containers already generated no status change may follow, so the handler
+            // runs once now; it stays attached only while the container is still missing.
+            smernikNaEvent?.Invoke(control.ItemContainerGenerator, EventArgs.Empty);
         }
 
         /// <summary>
