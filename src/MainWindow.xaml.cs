@@ -315,7 +315,7 @@ namespace EvidenciaUctov
 		
 		private void MenuItemNastrojeSkupinaFiltrov_Click(object sender, RoutedEventArgs e)
 		{
-			SkupinyFitrovDialog dialog = new SkupinyFitrovDialog();
+			SkupinyFiltrovDialog dialog = new SkupinyFiltrovDialog();
 			
 			dialog.ShowDialog();
 		}

@@ -21,7 +21,7 @@ namespace EvidenciaUctov.Dialogy
 
         private void ButtonPridatSkupinu_Click(object sender, RoutedEventArgs e)
         {
-            new SkupinyFitrovDialog().ShowDialog();
+            new SkupinyFiltrovDialog().ShowDialog();
             // Reloads the groups because the group dialog may have added, renamed or removed some.
             NacitatSkupinyFiltrov();
         }

@@ -5,12 +5,12 @@ using EvidenciaUctov.DB;
 
 namespace EvidenciaUctov.Dialogy 
 {
-    public partial class SkupinyFitrovDialog  
+    public partial class SkupinyFiltrovDialog  
     {
         /// <summary>
         /// Lists filter groups sorted by description and lets the user add, edit or delete them.
         /// </summary>
-        public SkupinyFitrovDialog()
+        public SkupinyFiltrovDialog()
         {
             InitializeComponent();
             Utils.Inicializovat(this);
