@@ -180,16 +180,16 @@ namespace EvidenciaUctov
             return sql;
         }
 
-        public static string SqlLogickyOperator(LogickyOperator operatorHodnot)
+        public static string SqlLogickyOperator(LogickyOperator logickyOperator)
         {
-            switch (operatorHodnot)
+            switch (logickyOperator)
             {
                 case LogickyOperator.And:
                     return "AND";
                 case LogickyOperator.Or:
                     return "OR";
             }
-            throw new NotSupportedException(operatorHodnot.ToString());
+            throw new NotSupportedException(logickyOperator.ToString());
         }
 
         public void Pridat(PolozkaFiltra filter, LogickyOperator logickyOperator)

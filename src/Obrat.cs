@@ -32,8 +32,8 @@ namespace EvidenciaUctov
         {
             // The asterisk marks entries that are not ignored; PadRight(1) keeps the column one
             // character wide when it is empty.
-            String imsa = this.Ignorovat ? String.Empty : "*";
-            return imsa.PadRight(1) + " " + this.Datum.ToShortDateString().PadLeft(13) + " " + this.Ciastka.ToString("C2").PadLeft(12) + " " + this.DruhObratu.Description().PadRight(16) + " " + this.Poznamka;
+            String ignorovatSymbol = this.Ignorovat ? String.Empty : "*";
+            return ignorovatSymbol.PadRight(1) + " " + this.Datum.ToShortDateString().PadLeft(13) + " " + this.Ciastka.ToString("C2").PadLeft(12) + " " + this.DruhObratu.Description().PadRight(16) + " " + this.Poznamka;
         }
     }
 }

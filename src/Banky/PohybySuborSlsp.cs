@@ -138,13 +138,13 @@ namespace EvidenciaUctov.Banky
         /// Returns the columns that are joined into the extended note, in output order. For
         /// electronic payments, column 22 is read as note text rather than as a date.
         /// </summary>
-        protected virtual int[] DajIndexStlpcaRozsrirenaPoznamka(DruhObratu obrat, bool jeElektronicky)
+        protected virtual int[] DajIndexStlpcaRozsrirenaPoznamka(DruhObratu druhObratu, bool jeElektronicky)
         {
             var zoznam = new List<int>();
 
             zoznam.Add(IndexStlpcaRozsirenyPoznamka);
 
-            if (obrat == DruhObratu.Platba)
+            if (druhObratu == DruhObratu.Platba)
             {
                 if (jeElektronicky)
                 {
@@ -154,7 +154,7 @@ namespace EvidenciaUctov.Banky
                 zoznam.Add(IndexStlpcaRozsirenyPopisPlatba1);
                 zoznam.Add(IndexStlpcaRozsirenyPopisPlatba2);
             }
-            else if (obrat == DruhObratu.TPaInkaso)
+            else if (druhObratu == DruhObratu.TPaInkaso)
             {
                 zoznam.Add(IndexStlpcaRozsirenyPopisInkaso);
                 zoznam.Add(IndexStlpcaDatumTransakcie);

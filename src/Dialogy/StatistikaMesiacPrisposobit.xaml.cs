@@ -54,11 +54,11 @@ namespace EvidenciaUctov.Dialogy
 
         private void ToolbarFilter_ClickPridat(object sender, RoutedEventArgs e)
         {
-            int? schemaID = FilterDialog.NovyZaznam();
+            int? filterID = FilterDialog.NovyZaznam();
 
-            if (schemaID != null)
+            if (filterID != null)
             {
-                InicializovatFiltre(schemaID);
+                InicializovatFiltre(filterID);
             }
         }
 
