@@ -496,7 +496,7 @@ namespace EvidenciaUctov
 		private void ProgressInit(int max = 0)
 		{
 			this.ProgressBar.Value = 0;
-			this.ProgressBar.Maximum = (double) max;
+			this.ProgressBar.Maximum = max;
 		}
 		
 		private void InicializovatObraty()

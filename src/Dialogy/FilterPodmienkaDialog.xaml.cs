@@ -75,9 +75,7 @@ namespace EvidenciaUctov.Dialogy
 
         public static int? EditovatZaznam(MesacnaStatistikaFilterPodmienka data, int filterID)
         {
-            int? resultID = data?.FilterPodmienkaID;
-
-            FilterPodmienkaDialog diag = new FilterPodmienkaDialog(resultID, filterID);
+            FilterPodmienkaDialog diag = new FilterPodmienkaDialog(data?.FilterPodmienkaID, filterID);
             diag.Nacitat(data);
 
             if (diag.ShowDialog() == true)

@@ -10,7 +10,7 @@ namespace EvidenciaUctov.Dialogy
         {
             InitializeComponent();
             this.Inicializovat(ComboBoxBanka);
-            ComboBoxBanka.ItemsSource = EnumUtils.GetEnumList<Banka>(new Banka[1]);
+            ComboBoxBanka.ItemsSource = EnumUtils.GetEnumList<Banka>(new Banka[] { Banka.Neznama });
         }
 
         /// <summary>

@@ -20,7 +20,7 @@ namespace EvidenciaUctov.Utils
             }
             // Looks up the enum member by its name; a value that matches no named member, such as
             // an undefined number, has no field here.
-            T[] attribArray = (T[])value.GetType().GetField((string)value.ToString()).GetCustomAttributes(typeof(T), false);
+            T[] attribArray = (T[])value.GetType().GetField(value.ToString()).GetCustomAttributes(typeof(T), false);
             if ((attribArray == null) || (attribArray.Length == 0))
             {
                 return null;

@@ -35,7 +35,7 @@ namespace EvidenciaUctov.Utils
                     if (listBox.ItemContainerGenerator.Status ==
                         GeneratorStatus.ContainersGenerated)
                     {
-                        var selectedIndex = (control as ListBox).SelectedIndex;
+                        var selectedIndex = listBox.SelectedIndex;
                         // Nothing ended up selected, so there is no container to focus and the
                         // handler stops listening.
                         if (selectedIndex < 0)
@@ -48,7 +48,6 @@ namespace EvidenciaUctov.Utils
                         if (zvolenaPolozka != null)
                         {
                             Focus(Dispatcher.CurrentDispatcher, zvolenaPolozka);
-                            control.ItemContainerGenerator.StatusChanged -= null;
                             control.ItemContainerGenerator.StatusChanged -= smernikNaEvent;
                         }
                     }
