@@ -29,7 +29,7 @@ namespace EvidenciaUctov
 		{
 			InitializeComponent();
 			
-			this.Title += " 1.3";
+			this.Title += " " + App.Verzia;
 			this.titulok = this.Title;
 		}
 		

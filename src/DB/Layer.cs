@@ -68,7 +68,7 @@ namespace EvidenciaUctov.DB {
           // Zero turns off the command timeout, so a long upgrade script is never cut short.
           context.Command.CommandTimeout = 0;
           context.Command.ExecuteNonQuery();
-          NastavitHodnotuNastavenia("DBVerzia", cisloSkriptu, context);
+          NastavitHodnotuNastavenia(Nastavenia.KeyDBVerzia, cisloSkriptu, context);
           context.Commit();
         }
       } catch (Exception ex) {
@@ -138,7 +138,7 @@ namespace EvidenciaUctov.DB {
     /// </summary>
     public static string DajHodnotuNastavenia(string kluc, Context parentContext = null) {
       if (string.IsNullOrEmpty(kluc))
-        throw new Exception("Interná chyba: Kľúč nesmie byť prázdny!");
+        throw new Exception(Nastavenia.VynimkaPrazdnyKluc);
       kluc = kluc.ToUpper();
       using (var context = Utils.VytvoritContextPrihlaseny("SELECT Hodnota FROM Nastavenia WHERE Kluc = @Kluc", parentContext)) {
         context.Command.Parameters.AddWithValue("@Kluc", kluc);
@@ -156,7 +156,7 @@ namespace EvidenciaUctov.DB {
 
     public static void VymazatNastavenie(string kluc) {
       if (string.IsNullOrEmpty(kluc))
-        throw new Exception("Interná chyba: Kľúč nesmie byť prázdny!");
+        throw new Exception(Nastavenia.VynimkaPrazdnyKluc);
       kluc = kluc.ToUpper();
       using(var context = Utils.VytvoritContextPrihlaseny("DELETE FROM Nastavenia WHERE Kluc = @Kluc", null)) {
         context.Command.Parameters.AddWithValue("@Kluc", kluc);
@@ -605,7 +605,7 @@ namespace EvidenciaUctov.DB {
       podmienky.Add(string.Format("{0} LIKE '%{1}%' COLLATE NOCASE", nazovStlpcaPopis, (podmienka.Format ?? string.Empty).Replace("'", "''")));
       if (podmienka.JeVydaj)
         podmienky.Add(string.Format("{0} = 1", nazovStlpcaJeVydaj));
-      if (podmienka.DruhObratu != DruhObratu.Irelevantne && podmienka.DruhObratu != 0)
+      if (podmienka.DruhObratu != DruhObratu.Irelevantne && podmienka.DruhObratu != DruhObratu.Neznamy)
         podmienky.Add(string.Format("{0} = {1}", nazovStlpcaDruhObratu, (int) podmienka.DruhObratu));
       return "(" + string.Join(" AND\n", podmienky.ToArray()) + ")";
     }

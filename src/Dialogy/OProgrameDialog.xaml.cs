@@ -11,7 +11,7 @@ namespace EvidenciaUctov.Dialogy
             InitializeComponent();
             Utils.Inicializovat(this, null);
             // The version is appended to the label text set in the XAML.
-            TextBoxVerzia.Text += " 1.3";
+            TextBoxVerzia.Text += " " + App.Verzia;
         }
     }
 }
